@@ -25,7 +25,7 @@ public class Arrow : MonoBehaviour {
 		wind_weight = Random.Range(0.80f,1f);
 	}
 
-	void Reset(){
+	public void Reset(){
 		transform.localScale = org_scale;
 		Trail.enabled = false;
 	}
