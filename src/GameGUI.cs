@@ -437,7 +437,6 @@ public class GameGUI : MonoBehaviour {
 
 	
 	public IEnumerator ShowDirPad(){
-		float timer = 0;
 		DirPad.SetActiveRecursively(true);
 		for(int i = 0; i!=10; i++){
 			Color c = Color.white; c.a = i/10f; DirPad.renderer.material.color = c;
@@ -447,7 +446,6 @@ public class GameGUI : MonoBehaviour {
 	}
 	
 	public IEnumerator HideDirPad(){
-		float timer = 0;
 		for(int i = 0; i!=10; i++){
 			Color c = Color.white; c.a = 1-i/10f; DirPad.renderer.material.color = c;
 			yield return null;
