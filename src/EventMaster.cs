@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class EventMaster : MonoBehaviour {
-	public delegate void VoidDeleate();
+	public delegate void VoidDelegate();
 	public static EventMaster instance;
 
     void Awake()
@@ -9,13 +9,13 @@ public class EventMaster : MonoBehaviour {
 		instance = this;
 	}
 
-	public static event VoidDeleate onSequenceStart;
-	public static event VoidDeleate onBowReady;
-	public static event VoidDeleate onAiming;
-	public static event VoidDeleate onShoot;
-	public static event VoidDeleate onShootDone;
+	public static event VoidDelegate onSequenceStart;
+	public static event VoidDelegate onBowReady;
+	public static event VoidDelegate onAiming;
+	public static event VoidDelegate onShoot;
+	public static event VoidDelegate onShootDone;
 
-	public static event VoidDeleate onNewHighScore;
+	public static event VoidDelegate onNewHighScore;
 
 
 	public void OnSequenceStart(){

@@ -116,7 +116,7 @@ public class GameTests {
 	public void CheckScoreTakesTheFirstRingThatHoldsTheHitAndRaisesTheBestOnlyAboveIt () {
 		Begin(10);
 		int raised = 0;
-		EventMaster.VoidDeleate count = () => raised++;
+		EventMaster.VoidDelegate count = () => raised++;
 		EventMaster.onNewHighScore += count;
 		Vector3 centre = Master.Target.position;
 		Master.CheckScore(centre + new Vector3(.5f, 0));
